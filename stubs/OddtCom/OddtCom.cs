@@ -1,10 +1,13 @@
 /* Stand-in for the phone maker's OddtCom COM server: the device registry is registry.txt ("entry<TAB>value" lines)
-   in the folder that ODDTCOM_HOME names, the current directory when unset. */
+   in the folder that ODDTCOM_HOME names, the current directory when unset; provisioned documents go to provisioning.xml
+   there. */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Xml.Linq;
 
 namespace MMS
 {
@@ -37,8 +40,19 @@ namespace MMS
             szRegistryValue.Append(value);
         }
 
-        public void SetStringValue(string szRegistryEntry, string szRegistryValue) => throw new NotSupportedException();
-        public void ProcessConfigXML(string configXml) => throw new NotSupportedException();
+        /* Store the value under the registry entry and write the registry back */
+        public void SetStringValue(string szRegistryEntry, string szRegistryValue)
+        {
+            registry[szRegistryEntry] = szRegistryValue;
+            File.WriteAllLines(Path.Combine(home, "registry.txt"), registry.Select(entry => entry.Key + "\t" + entry.Value));
+        }
+
+        /* Take a provisioning document: a malformed one is rejected, a well-formed one is written to provisioning.xml */
+        public void ProcessConfigXML(string configXml)
+        {
+            XDocument.Parse(configXml).Save(Path.Combine(home, "provisioning.xml"));
+        }
+
         public void GetIntValue(string szRegistryEntry, out uint dwRegistryValue) => throw new NotSupportedException();
         public void SetIntValue(string szRegistryEntry, uint dwRegistryValue) => throw new NotSupportedException();
         public void SetCurrentUSBDriver(string pszNewClient) => throw new NotSupportedException();

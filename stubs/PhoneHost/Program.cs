@@ -18,11 +18,14 @@ class Program
             {
                 ((TextBox)page.FindName(typed[0])).Text = typed[1];
             }
-            foreach (ApplicationBarMenuItem item in page.ApplicationBar.MenuItems)
+            else
             {
-                if (typed.Length == 1 && item.Text == arg)
+                foreach (ApplicationBarMenuItem item in page.ApplicationBar.MenuItems)
                 {
-                    item.Tap();
+                    if (item.Text == arg)
+                    {
+                        item.Tap();
+                    }
                 }
             }
         }
