@@ -52,26 +52,26 @@ namespace MMS
 
         private void Save_Click(object sender, EventArgs e)
         {
-            bool readWriteS = true;
-            bool readWrite;
-            bool saveWave = true;
+            bool allSaved = true;
+            bool saved;
+            bool fieldsFilled = true;
             if (mmscServer.Text == string.Empty || userAgent.Text == string.Empty || uaprofUrl.Text == string.Empty)
             {
-                saveWave = false;
+                fieldsFilled = false;
                 MessageBox.Show("MMS settings are not saved. Please fill all the fields.");
             }
 
 
             // Save new relevant MMS settings.
-            if (saveWave)
+            if (fieldsFilled)
             {
                 // Write MMS setting
-                for (uint loop = MMSSERVER; loop <= UAPROFURL; loop++)
+                for (uint settingCode = MMSSERVER; settingCode <= UAPROFURL; settingCode++)
                 {
-                    readWrite = WriteMMSSetting(loop);
-                    readWriteS = readWriteS && readWrite;
+                    saved = WriteMMSSetting(settingCode);
+                    allSaved = allSaved && saved;
                 }
-                if (readWriteS == true)
+                if (allSaved == true)
                 {
                     MessageBox.Show("MMS settings saved successfully!");
                 }
