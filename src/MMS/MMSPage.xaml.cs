@@ -35,8 +35,7 @@ namespace MMS
         {
             InitializeComponent();
             // Create the COM runtime object for reading and writing registry .
-            bool comResult = InitializeCom();
-            if(comResult == true)
+            if (InitializeCom())
             {
                 // Read MMS setting
                 for (uint settingCode = MMSSERVER; settingCode <= UAPROFURL; settingCode++ )
@@ -53,7 +52,6 @@ namespace MMS
         private void Save_Click(object sender, EventArgs e)
         {
             bool allSaved = true;
-            bool saved;
             bool fieldsFilled = true;
             if (mmscServer.Text == string.Empty || userAgent.Text == string.Empty || uaprofUrl.Text == string.Empty)
             {
@@ -68,10 +66,9 @@ namespace MMS
                 // Write MMS setting
                 for (uint settingCode = MMSSERVER; settingCode <= UAPROFURL; settingCode++)
                 {
-                    saved = WriteMMSSetting(settingCode);
-                    allSaved = allSaved && saved;
+                    allSaved &= WriteMMSSetting(settingCode);
                 }
-                if (allSaved == true)
+                if (allSaved)
                 {
                     MessageBox.Show("MMS settings saved successfully!");
                 }
@@ -111,8 +108,7 @@ namespace MMS
 
             try
             {
-                uint i = settingCode;
-                switch (i)
+                switch (settingCode)
                 {
                     case MMSSERVER:
                         mmscServer.Text = string.Empty;
@@ -156,8 +152,7 @@ namespace MMS
             string errorDesc = " Failed when writing ";
             try
             {
-                uint i = settingCode;
-                switch (i)
+                switch (settingCode)
                 {
                     case MMSSERVER:
                         writeArg = mmscServer.Text;
