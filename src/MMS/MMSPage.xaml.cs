@@ -247,7 +247,7 @@ InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         void ProcessConfigXML(string configXml);
     }
 
-    /**:Access the NV Item*/
+    /* Access the NV Item */
     [ComImport() , Guid("1D1E32CE-2800-4706-8EAF-60578BED9BAB") , InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     interface INVItemAccessInterface
     {
